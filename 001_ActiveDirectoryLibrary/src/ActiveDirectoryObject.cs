@@ -664,6 +664,20 @@ namespace ActiveDirectoryLibrary
 
 
     /// <summary>
+    /// Gets the canonical name of the object (example.com/OU/Name).
+    /// canonicalName is constructed, so it is asked for by name before it is read.
+    /// </summary>
+    public string CanonicalName
+    {
+      get
+      {
+        _DirectoryEntry.Invoke("GetInfoEx", new object[] { new object[] { "canonicalName" }, 0 });
+        return GetProperty("canonicalName").ToString();
+      }
+    }
+
+
+    /// <summary>
     /// Creates an URL
     /// </summary>
     /// <param name="Server"></param>

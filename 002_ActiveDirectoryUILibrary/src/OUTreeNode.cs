@@ -68,7 +68,7 @@ namespace ActiveDirectoryUILibrary
                     // first verify the category is an OU
                     Category c = d.Category;
                     // Only organizational units become nodes; other child objects are skipped.
-                    if (c == Category.OrganizationalUnit)
+                    if (c == Category.OU)
                     {
                         node = new OUTreeNode((ActiveDirectoryOU)d);
                         // Each child OU carries its own placeholder from its constructor, so it
