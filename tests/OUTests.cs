@@ -56,6 +56,8 @@ namespace SecurityTests
 
 			Assert.Equal(Sub.Path, OU.Find("Job21 Sub").Path);
 			Assert.Equal(Sub.Path, OU.FindChildOU("Job21 Sub").Path);
+			Assert.Null(OU.FindChildOU("Job21 Missing"));
+			Assert.Null(OU.Find("Job21 Missing"));
 			Assert.Equal(OU.Path, Sub.Parent.Path);
 			Assert.Equal(Seed.Root, OU.Parent.Path);
 

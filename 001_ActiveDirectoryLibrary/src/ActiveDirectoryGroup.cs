@@ -276,9 +276,10 @@ namespace ActiveDirectoryLibrary
         List<string> Paths = GetPathsOfGroups(this);
         foreach (string Path in Paths)
         {
-          // Every listed path is opened as a group with this object's credentials. A member that
-          // is not a group makes the constructor throw, and that aborts the whole list.
-          MemberOf.Add(new ActiveDirectoryGroup(Path, _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
+          // memberOf holds bare DNs, so the server of this group is put in front to make paths
+          // that can be bound. Every path is opened as a group with this object's credentials.
+          // A member that is not a group makes the constructor throw, and that aborts the whole list.
+          MemberOf.Add(new ActiveDirectoryGroup("LDAP://" + Server + "/" + Path, _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
         }
         return MemberOf;
       }
@@ -296,7 +297,7 @@ namespace ActiveDirectoryLibrary
         foreach (string Path in Paths)
         {
           // The same rule applies as in MemberOf: a non-group member throws out of the getter.
-          Members.Add(new ActiveDirectoryGroup(Path, _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
+          Members.Add(new ActiveDirectoryGroup("LDAP://" + Server + "/" + Path, _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
         }
         return Members;
       }
@@ -361,8 +362,7 @@ namespace ActiveDirectoryLibrary
       try
       {
         DirectoryEntry ADObject = new DirectoryEntry( GroupPath, LogonUsername, LogonPassword, AuthType);
-        // The member value is written as given. AddMember passes a full Path, while the other
-        // callers pass a LocalPath.
+        // The member value is written as given: every caller passes the member's LocalPath.
         ADObject.Properties["member"].Add( MemberLocalPath );
         ADObject.CommitChanges();
         return true;
@@ -388,7 +388,7 @@ namespace ActiveDirectoryLibrary
     /// <returns></returns>
     public bool AddMember( ActiveDirectoryGroup Group )
     {
-      return AddMember( Group.Path );
+      return AddMember( Group.LocalPath );
     }
 
     /// <summary>
@@ -399,7 +399,7 @@ namespace ActiveDirectoryLibrary
     /// <returns></returns>
     public bool AddMember( ActiveDirectoryUser User )
     {
-      return AddMember( User.Path );
+      return AddMember( User.LocalPath );
     }
 
     /// <summary>
@@ -446,7 +446,7 @@ namespace ActiveDirectoryLibrary
     /// <returns></returns>
     public bool RemoveFromGroup( ActiveDirectoryGroup Group )
     {
-      return RemoveFromGroup( Group.LocalPath );
+      return RemoveFromGroup( Group.Path );
     }
 
     /// <summary>
@@ -493,7 +493,7 @@ namespace ActiveDirectoryLibrary
     /// <returns></returns>
     public bool RemoveMember( ActiveDirectoryGroup Group )
     {
-      return RemoveFromGroup( Group.LocalPath );
+      return RemoveMember( Group.LocalPath );
     }
 
     /// <summary>
@@ -504,7 +504,7 @@ namespace ActiveDirectoryLibrary
     /// <returns></returns>
     public bool RemoveMember( ActiveDirectoryUser User )
     {
-      return RemoveFromGroup( User.LocalPath );
+      return RemoveMember( User.LocalPath );
     }
 
     /// <summary>

@@ -293,8 +293,13 @@ namespace ActiveDirectoryLibrary
 		public ActiveDirectoryOU Find(string Name)
 		{
 			// Finds direct children only, never deeper descendants. Children.Find throws rather
-			// than returning null when no entry matches.
-			DirectoryEntry de = this.DirectoryEntry.Children.Find("OU=" + Name);
+			// than returning null when no entry matches, which gives null here.
+			DirectoryEntry de = null;
+			try
+			{
+				de = this.DirectoryEntry.Children.Find("OU=" + Name);
+			}
+			catch (DirectoryServicesCOMException) { }
 			if (de != null) return new ActiveDirectoryOU(de.Path, LogonCredentials);
 			return null;
 		}

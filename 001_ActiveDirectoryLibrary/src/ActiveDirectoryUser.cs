@@ -454,7 +454,7 @@ namespace ActiveDirectoryLibrary
 		/// <returns>True or False</returns>
 		public bool RemoveFromGroup(ActiveDirectoryGroup Group)
 		{
-			return RemoveFromGroup(Group.LocalPath);
+			return RemoveFromGroup(Group.Path);
 		}
 
 		/// <summary>
