@@ -157,11 +157,6 @@ namespace System.DirectoryServices
 			get { return Copy(Values[Index]); }
 		}
 
-		public int Count
-		{
-			get { return Values.Count; }
-		}
-
 		/// <summary>
 		/// Stages adding a value
 		/// </summary>

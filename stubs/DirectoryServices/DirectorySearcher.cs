@@ -116,7 +116,7 @@ namespace System.DirectoryServices
 			get { return results.Count; }
 		}
 
-		public SearchResult this[int Index]
+		internal SearchResult this[int Index]
 		{
 			get { return results[Index]; }
 		}

@@ -87,12 +87,6 @@ namespace System.DirectoryServices
 		{
 			throw new NotSupportedException();
 		}
-
-		public override AuditRule AuditRuleFactory(IdentityReference IdentityReference, int AccessMask, bool IsInherited,
-			InheritanceFlags InheritanceFlags, PropagationFlags PropagationFlags, AuditFlags Flags, Guid ObjectType, Guid InheritedObjectType)
-		{
-			throw new NotSupportedException();
-		}
 	}
 
 	/// <summary>
