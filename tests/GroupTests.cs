@@ -9,20 +9,10 @@ namespace SecurityTests
 	/// </summary>
 	public class GroupTests
 	{
-		private static ActiveDirectoryGroup NewGroup(string Name)
-		{
-			return ActiveDirectoryGroup.CreateGroup("localhost", Name, Name.Replace(" ", string.Empty), "CN=Users", "DC=example,DC=com", Seed.Admin, Seed.Password, Seed.Auth);
-		}
-
-		private static ActiveDirectoryGroup Fresh(ActiveDirectoryGroup Group)
-		{
-			return new ActiveDirectoryGroup(Group.Path, Seed.Admin, Seed.Password, Seed.Auth);
-		}
-
 		[Fact]
 		public void CreatesAndDescribesAGroup()
 		{
-			ActiveDirectoryGroup Local = NewGroup("Job17 Local");
+			ActiveDirectoryGroup Local = Seed.NewGroup("Job17 Local");
 			Assert.Equal(unchecked((int)0x80000004), Local.GetProperty("groupType").ToInt32());
 			ActiveDirectoryGroup Global = ActiveDirectoryGroup.CreateGroup("localhost", "Job17 Global", "Job17Global", "CN=Users", "DC=example,DC=com",
 				ActiveDirectoryGroup.GroupType.GlobalGroup, false, Seed.Admin, Seed.Password, Seed.Auth);
@@ -38,9 +28,9 @@ namespace SecurityTests
 			Global.Email = "job17@example.org";
 			Global.Notes = "Notes";
 			Assert.Equal(new string[] { "Job17Renamed", "Seventeenth job", "job17@example.org", "Notes" },
-				new string[] { Fresh(Global).AccountName, Fresh(Global).Description, Fresh(Global).Email, Fresh(Global).Notes });
+				new string[] { Seed.Fresh(Global).AccountName, Seed.Fresh(Global).Description, Seed.Fresh(Global).Email, Seed.Fresh(Global).Notes });
 			Global.Description = "";
-			Assert.Null(Fresh(Global).Description);
+			Assert.Null(Seed.Fresh(Global).Description);
 
 			Assert.True(ActiveDirectoryGroup.Exists(Global.Path, Seed.Logon));
 			string UserPath = Seed.NewUser("Job17 User").Path;

@@ -9,16 +9,6 @@ namespace SecurityTests
 	/// </summary>
 	public class MembershipTests
 	{
-		private static ActiveDirectoryGroup NewGroup(string Name)
-		{
-			return ActiveDirectoryGroup.CreateGroup("localhost", Name, Name.Replace(" ", string.Empty), "CN=Users", "DC=example,DC=com", Seed.Admin, Seed.Password, Seed.Auth);
-		}
-
-		private static ActiveDirectoryGroup Fresh(ActiveDirectoryGroup Group)
-		{
-			return new ActiveDirectoryGroup(Group.Path, Seed.Admin, Seed.Password, Seed.Auth);
-		}
-
 		private static List<string> LocalPaths(params ActiveDirectoryObject[] Objects)
 		{
 			return new List<ActiveDirectoryObject>(Objects).ConvertAll(Object => Object.LocalPath);
@@ -28,7 +18,7 @@ namespace SecurityTests
 		public void KeepsAUsersGroups()
 		{
 			ActiveDirectoryUser User = Seed.NewUser("Job13 User");
-			ActiveDirectoryGroup First = NewGroup("Job13 First"), Second = NewGroup("Job13 Second"), Third = NewGroup("Job13 Third");
+			ActiveDirectoryGroup First = Seed.NewGroup("Job13 First"), Second = Seed.NewGroup("Job13 Second"), Third = Seed.NewGroup("Job13 Third");
 			Assert.True(User.AddToGroup(First));
 			Assert.True(User.AddToGroup(Second.Path));
 			Assert.True(ActiveDirectoryUser.AddUserToGroup(User.LocalPath, Third.Path, Seed.Admin, Seed.Password, Seed.Auth));
@@ -53,7 +43,7 @@ namespace SecurityTests
 		[Fact]
 		public void ListsAGroupsMembersAndGroups()
 		{
-			ActiveDirectoryGroup Outer = NewGroup("Job18 Outer"), Other = NewGroup("Job18 Other"), Inner = NewGroup("Job18 Inner");
+			ActiveDirectoryGroup Outer = Seed.NewGroup("Job18 Outer"), Other = Seed.NewGroup("Job18 Other"), Inner = Seed.NewGroup("Job18 Inner");
 			ActiveDirectoryUser User = Seed.NewUser("Job18 User");
 			Inner.AddToGroup(Outer);
 			Inner.AddToGroup(Other);
@@ -61,24 +51,24 @@ namespace SecurityTests
 
 			List<string> Groups = LocalPaths(Outer, Other);
 			Assert.Equal(Groups, ActiveDirectoryGroup.GetPathsOfGroups(Inner.Path, Seed.Admin, Seed.Password, Seed.Auth));
-			Assert.Equal(Groups, ActiveDirectoryGroup.GetPathsOfGroups(Fresh(Inner)));
+			Assert.Equal(Groups, ActiveDirectoryGroup.GetPathsOfGroups(Seed.Fresh(Inner)));
 			Assert.Equal(Groups, ActiveDirectoryGroup.GetPathsOfMemberOfs(Inner.Path, Seed.Admin, Seed.Password, Seed.Auth));
-			Assert.Equal(Groups, ActiveDirectoryGroup.GetPathsOfMemberOfs(Fresh(Inner)));
-			Assert.Equal(Groups, Fresh(Inner).GetPathsOfMemberOfs());
-			Assert.Equal(Groups, LocalPaths(Fresh(Inner).MemberOf.ToArray()));
+			Assert.Equal(Groups, ActiveDirectoryGroup.GetPathsOfMemberOfs(Seed.Fresh(Inner)));
+			Assert.Equal(Groups, Seed.Fresh(Inner).GetPathsOfMemberOfs());
+			Assert.Equal(Groups, LocalPaths(Seed.Fresh(Inner).MemberOf.ToArray()));
 
 			List<string> Members = LocalPaths(User);
 			Assert.Equal(Members, ActiveDirectoryGroup.GetPathsOfMembers(Inner.Path, Seed.Admin, Seed.Password, Seed.Auth));
-			Assert.Equal(Members, ActiveDirectoryGroup.GetPathsOfMembers(Fresh(Inner)));
-			Assert.Equal(Members, Fresh(Inner).GetPathsOfMembers());
-			Assert.Equal(LocalPaths(Inner), LocalPaths(Fresh(Outer).Members.ToArray()));
-			Assert.Empty(Fresh(Outer).MemberOf);
+			Assert.Equal(Members, ActiveDirectoryGroup.GetPathsOfMembers(Seed.Fresh(Inner)));
+			Assert.Equal(Members, Seed.Fresh(Inner).GetPathsOfMembers());
+			Assert.Equal(LocalPaths(Inner), LocalPaths(Seed.Fresh(Outer).Members.ToArray()));
+			Assert.Empty(Seed.Fresh(Outer).MemberOf);
 		}
 
 		[Fact]
 		public void ChangesAGroupsMembership()
 		{
-			ActiveDirectoryGroup Group = NewGroup("Job19 Group"), Parent = NewGroup("Job19 Parent"), Other = NewGroup("Job19 Other"), Member = NewGroup("Job19 Member");
+			ActiveDirectoryGroup Group = Seed.NewGroup("Job19 Group"), Parent = Seed.NewGroup("Job19 Parent"), Other = Seed.NewGroup("Job19 Other"), Member = Seed.NewGroup("Job19 Member");
 			ActiveDirectoryUser First = Seed.NewUser("Job19 First"), Second = Seed.NewUser("Job19 Second"), Third = Seed.NewUser("Job19 Third"), Fourth = Seed.NewUser("Job19 Fourth");
 			Assert.True(Group.AddToGroup(Parent));
 			Assert.True(Group.AddToGroup(Other.Path));
@@ -87,8 +77,8 @@ namespace SecurityTests
 			Assert.True(Group.AddMember(Second));
 			Assert.True(Group.AddMember(Third.LocalPath));
 			Assert.True(ActiveDirectoryGroup.AddMemberToGroup(Group.Path, Fourth.LocalPath, Seed.Admin, Seed.Password, Seed.Auth));
-			Assert.Equal(LocalPaths(Parent, Other), Fresh(Group).GetPathsOfMemberOfs());
-			Assert.Equal(LocalPaths(First, Member, Second, Third, Fourth), Fresh(Group).GetPathsOfMembers());
+			Assert.Equal(LocalPaths(Parent, Other), Seed.Fresh(Group).GetPathsOfMemberOfs());
+			Assert.Equal(LocalPaths(First, Member, Second, Third, Fourth), Seed.Fresh(Group).GetPathsOfMembers());
 
 			Assert.True(Group.RemoveFromGroup(Parent));
 			Assert.True(Group.RemoveFromGroup(Other.Path));
@@ -97,9 +87,9 @@ namespace SecurityTests
 			Assert.True(Group.RemoveMember(Second));
 			Assert.True(Group.RemoveMember(Third.LocalPath));
 			Assert.True(ActiveDirectoryGroup.RemoveMemberFromGroup(Group.Path, Fourth.LocalPath, Seed.Admin, Seed.Password, Seed.Auth));
-			Assert.Empty(Fresh(Group).GetPathsOfMemberOfs());
-			Assert.Empty(Fresh(Group).GetPathsOfMembers());
-			Assert.Empty(Fresh(Member).GetPathsOfMemberOfs());
+			Assert.Empty(Seed.Fresh(Group).GetPathsOfMemberOfs());
+			Assert.Empty(Seed.Fresh(Group).GetPathsOfMembers());
+			Assert.Empty(Seed.Fresh(Member).GetPathsOfMemberOfs());
 
 			Assert.True(Group.RemoveMember(Second));
 			Assert.True(ActiveDirectoryGroup.RemoveFromGroup(Group.LocalPath, Other.Path, Seed.Admin, Seed.Password, Seed.Auth));

@@ -11,22 +11,17 @@ namespace SecurityTests
 	/// </summary>
 	public class OUTests
 	{
-		private static ActiveDirectoryOU NewOU(string Parent, string Name)
-		{
-			return ActiveDirectoryOU.Create(Parent, Name, null, Seed.Admin, Seed.Password, Seed.Auth);
-		}
-
 		[Fact]
 		public void OpensCreatesAndLooksUpOUs()
 		{
-			ActiveDirectoryOU OU = NewOU(Seed.Root, " Job20 OU ");
+			ActiveDirectoryOU OU = Seed.NewOU(Seed.Root, " Job20 OU ");
 			Assert.Equal("LDAP://localhost/OU=Job20 OU,DC=example,DC=com", OU.Path);
-			NewOU(OU.Path, "Job20 Child");
+			Seed.NewOU(OU.Path, "Job20 Child");
 			new ActiveDirectoryOU(OU.Path).CheckIsOU();
 			new ActiveDirectoryOU(Seed.Users, Seed.Logon);
 			new ActiveDirectoryOU(Seed.Root, Seed.Admin, Seed.Password, Seed.Auth);
 			Assert.Throws<Exception>(() => new ActiveDirectoryOU("LDAP://localhost/CN=Administrator,CN=Users,DC=example,DC=com", Seed.Logon));
-			Assert.Throws<DirectoryServicesCOMException>(() => NewOU(Seed.Root, "Job20 OU"));
+			Assert.Throws<DirectoryServicesCOMException>(() => Seed.NewOU(Seed.Root, "Job20 OU"));
 
 			Assert.True(ActiveDirectoryOU.Exists("Job20 OU", Seed.Root));
 			Assert.True(ActiveDirectoryOU.Exists("OU=Job20 Child", Seed.Root, Seed.Admin, Seed.Password, Seed.Auth));
@@ -40,7 +35,7 @@ namespace SecurityTests
 		[Fact]
 		public void ListsAddsAndRemovesChildren()
 		{
-			ActiveDirectoryOU OU = NewOU(Seed.Root, "Job21 OU");
+			ActiveDirectoryOU OU = Seed.NewOU(Seed.Root, "Job21 OU");
 			ActiveDirectoryOU Sub = OU.AddChildOU("Job21 Sub");
 			ActiveDirectoryUser User = ActiveDirectoryUser.Create(OU.Path, "Job21 User", "Job21User", Seed.Admin, Seed.Password, Seed.Auth);
 			ActiveDirectoryGroup Group = ActiveDirectoryGroup.CreateGroup("localhost", "Job21 Group", "Job21Group", "OU=Job21 OU", "DC=example,DC=com", Seed.Admin, Seed.Password, Seed.Auth);
@@ -71,14 +66,14 @@ namespace SecurityTests
 		[Fact]
 		public void RenamesAndDeletesOUs()
 		{
-			ActiveDirectoryOU OU = NewOU(Seed.Root, "Job22 OU");
+			ActiveDirectoryOU OU = Seed.NewOU(Seed.Root, "Job22 OU");
 			OU.AddChildOU("Job22 Inner");
 			Assert.True(OU.Rename("Job22 Renamed"));
 			Assert.Equal("LDAP://localhost/OU=Job22 Renamed,DC=example,DC=com", OU.Path);
 			Assert.True(ActiveDirectoryOU.Exists("Job22 Inner,OU=Job22 Renamed", Seed.Root));
 			Assert.False(OU.Rename("Sales"));
 
-			Assert.True(ActiveDirectoryOU.Delete(NewOU(Seed.Root, "Job22 Other")));
+			Assert.True(ActiveDirectoryOU.Delete(Seed.NewOU(Seed.Root, "Job22 Other")));
 			Assert.False(ActiveDirectoryOU.Exists("Job22 Other", Seed.Root));
 			Assert.True(OU.Delete());
 			Assert.False(ActiveDirectoryOU.Exists("Job22 Renamed", Seed.Root));

@@ -65,7 +65,7 @@ namespace SecurityTests
 		public void FindsObjectsBelowARoot()
 		{
 			ActiveDirectoryUser User = Seed.NewUser("Job4 User");
-			ActiveDirectoryGroup Group = ActiveDirectoryGroup.CreateGroup("localhost", "Job4 Group", "Job4Group", "CN=Users", "DC=example,DC=com", Seed.Admin, Seed.Password, Seed.Auth);
+			ActiveDirectoryGroup Group = Seed.NewGroup("Job4 Group");
 
 			Assert.Equal(User.Path, ActiveDirectoryObject.Find("Job4 User", Seed.Root, "user", "person", Seed.Admin, Seed.Password, Seed.Auth).Path);
 			Assert.Equal(User.Path, ActiveDirectoryObject.GetFQDN("Job4 User", Seed.Root, "user", "person", Seed.Admin, Seed.Password, Seed.Auth));
@@ -107,7 +107,7 @@ namespace SecurityTests
 			Assert.Equal("LDAP://localhost/cn=Job6 Again,CN=Users,DC=example,DC=com", User.Path);
 			Assert.False(User.Rename("Administrator"));
 
-			ActiveDirectoryOU OU = ActiveDirectoryOU.Create(Seed.Root, "Job6 OU", null, Seed.Admin, Seed.Password, Seed.Auth);
+			ActiveDirectoryOU OU = Seed.NewOU(Seed.Root, "Job6 OU");
 			User.Move(OU.Path);
 			string Moved = "LDAP://localhost/cn=Job6 Again,OU=Job6 OU,DC=example,DC=com";
 			Assert.Equal("Job6 User", new ActiveDirectoryUser(Moved, Seed.Admin, Seed.Password, Seed.Auth).AccountName);
@@ -120,8 +120,8 @@ namespace SecurityTests
 		public void TellsAnEntrysKind()
 		{
 			Assert.Equal(Category.User, new ActiveDirectoryObject(Seed.NewUser("Job7 User").Path).Category);
-			Assert.Equal(Category.Group, ActiveDirectoryObject.GetCategory(ActiveDirectoryGroup.CreateGroup("localhost", "Job7 Group", "Job7Group", "CN=Users", "DC=example,DC=com", Seed.Admin, Seed.Password, Seed.Auth).DirectoryEntry));
-			Assert.Equal(Category.OU, ActiveDirectoryOU.Create(Seed.Root, "Job7 OU", null, Seed.Admin, Seed.Password, Seed.Auth).Category);
+			Assert.Equal(Category.Group, ActiveDirectoryObject.GetCategory(Seed.NewGroup("Job7 Group").DirectoryEntry));
+			Assert.Equal(Category.OU, Seed.NewOU(Seed.Root, "Job7 OU").Category);
 			Assert.Equal(Category.Computer, ActiveDirectoryObject.GetCategory(new DirectoryEntry("LDAP://localhost/CN=WS01,CN=Computers,DC=example,DC=com")));
 			Assert.Equal(Category.Unknown, new ActiveDirectoryObject(Seed.Users).Category);
 			Assert.Equal(Category.Unknown, ActiveDirectoryObject.GetCategory(new DirectoryEntry("LDAP://localhost/CN=Nobody,DC=example,DC=com")));

@@ -34,5 +34,29 @@ namespace SecurityTests
 		{
 			return new ActiveDirectoryUser(User.Path, Admin, Password, Auth);
 		}
+
+		/// <summary>
+		/// A new group in CN=Users whose account name is its display name without spaces
+		/// </summary>
+		public static ActiveDirectoryGroup NewGroup(string Name)
+		{
+			return ActiveDirectoryGroup.CreateGroup("localhost", Name, Name.Replace(" ", string.Empty), "CN=Users", "DC=example,DC=com", Admin, Password, Auth);
+		}
+
+		/// <summary>
+		/// The group at its path, opened anew so nothing is read from an older cache
+		/// </summary>
+		public static ActiveDirectoryGroup Fresh(ActiveDirectoryGroup Group)
+		{
+			return new ActiveDirectoryGroup(Group.Path, Admin, Password, Auth);
+		}
+
+		/// <summary>
+		/// A new OU below Parent
+		/// </summary>
+		public static ActiveDirectoryOU NewOU(string Parent, string Name)
+		{
+			return ActiveDirectoryOU.Create(Parent, Name, null, Admin, Password, Auth);
+		}
 	}
 }
