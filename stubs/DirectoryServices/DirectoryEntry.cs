@@ -53,7 +53,7 @@ namespace System.DirectoryServices
 		/// A child made by Children.Add, created in the directory by CommitChanges
 		/// </summary>
 		internal DirectoryEntry(DirectoryEntry Parent, string Rdn, string ClassName)
-			: this("LDAP://" + Parent.Server + "/" + Rdn + "," + Parent.Bind().DN, Parent.username, Parent.password)
+			: this(Parent.PathOf(Rdn + "," + Parent.Bind().DN), Parent.username, Parent.password)
 		{
 			newParent = Parent.Bind();
 			newRdn = Rdn;
@@ -92,11 +92,19 @@ namespace System.DirectoryServices
 		}
 
 		/// <summary>
+		/// The path of a DN on this entry's server
+		/// </summary>
+		internal string PathOf(string DN)
+		{
+			return "LDAP://" + Server + "/" + DN;
+		}
+
+		/// <summary>
 		/// An entry below this one, opened with the same logon
 		/// </summary>
 		internal DirectoryEntry Open(StoredEntry Child)
 		{
-			return new DirectoryEntry("LDAP://" + Server + "/" + Child.DN, username, password);
+			return new DirectoryEntry(PathOf(Child.DN), username, password);
 		}
 
 		/// <summary>
@@ -169,7 +177,7 @@ namespace System.DirectoryServices
 			get
 			{
 				List<string> Rdns = DirectoryStore.SplitDN(Bind().DN);
-				return new DirectoryEntry("LDAP://" + Server + "/" + string.Join(",", Rdns.GetRange(1, Rdns.Count - 1)), username, password);
+				return new DirectoryEntry(PathOf(string.Join(",", Rdns.GetRange(1, Rdns.Count - 1))), username, password);
 			}
 		}
 
@@ -268,7 +276,7 @@ namespace System.DirectoryServices
 
 		private void Moved()
 		{
-			path = "LDAP://" + Server + "/" + entry.DN;
+			path = PathOf(entry.DN);
 			cache = DirectoryStore.Instance.Read(entry);
 		}
 

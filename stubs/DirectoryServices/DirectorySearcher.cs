@@ -69,7 +69,7 @@ namespace System.DirectoryServices
 			StoredEntry Root = searchRoot.Bind();
 			List<SearchResult> Results = new List<SearchResult>();
 			foreach (StoredEntry Entry in DirectoryStore.Instance.Search(Root, filter))
-				Results.Add(new SearchResult("LDAP://" + searchRoot.Server + "/" + Entry.DN));
+				Results.Add(new SearchResult(searchRoot.PathOf(Entry.DN)));
 			return new SearchResultCollection(Results);
 		}
 
