@@ -113,12 +113,15 @@ namespace SecurityTests
 			ActiveDirectoryUser First = Seed.NewUser("Job14 First");
 			ActiveDirectoryUser Second = Seed.NewUser("Job14 Second");
 			ActiveDirectoryUser Third = Seed.NewUser("Job14 Third");
+			ActiveDirectoryGroup Group = Seed.NewGroup("Job14 Group");
+			Assert.True(First.AddToGroup(Group.Path));
 			Assert.True(First.Delete());
 			Assert.True(ActiveDirectoryUser.Delete(Second));
 			Assert.True(ActiveDirectoryUser.Delete(Third.Path, Seed.Admin, Seed.Password, Seed.Auth));
 			Assert.False(ActiveDirectoryUser.Exists("Job14 First", Seed.Root));
 			Assert.False(ActiveDirectoryUser.Exists("Job14 Second", Seed.Root));
 			Assert.False(ActiveDirectoryUser.Exists("Job14 Third", Seed.Root));
+			Assert.Empty(ActiveDirectoryGroup.GetPathsOfMembers(Seed.Fresh(Group)));
 			Assert.False(First.Delete());
 			Assert.Throws<DirectoryServicesCOMException>(() => ActiveDirectoryUser.Delete(Third.Path, Seed.Admin, Seed.Password, Seed.Auth));
 		}

@@ -616,7 +616,7 @@ namespace System.DirectoryServices
 
 		/// <summary>
 		/// Deletes the entry, with everything below it when Tree is set, and drops it from every
-		/// group
+		/// group; a group left with no member keeps no member attribute
 		/// </summary>
 		public void Delete(StoredEntry Entry, bool Tree)
 		{
@@ -630,7 +630,11 @@ namespace System.DirectoryServices
 			}
 			foreach (StoredEntry Group in entries)
 				if (Group.Attributes.ContainsKey("member"))
+				{
 					Group.Attributes["member"].RemoveAll(delegate(object Member) { return ((StoredEntry)Member).Deleted; });
+					if (Group.Attributes["member"].Count == 0)
+						Group.Attributes.Remove("member");
+				}
 		}
 
 		/// <summary>
