@@ -48,6 +48,7 @@ namespace SecurityTests
 			Inner.AddToGroup(Outer);
 			Inner.AddToGroup(Other);
 			User.AddToGroup(Inner);
+			User.AddToGroup(Outer);
 
 			List<string> Groups = LocalPaths(Outer, Other);
 			Assert.Equal(Groups, ActiveDirectoryGroup.GetPathsOfGroups(Inner.Path, Seed.Admin, Seed.Password, Seed.Auth));
@@ -74,6 +75,7 @@ namespace SecurityTests
 			Assert.True(Group.AddToGroup(Other.Path));
 			Assert.True(ActiveDirectoryGroup.AddUserToGroup(First.LocalPath, Group.Path, Seed.Admin, Seed.Password, Seed.Auth));
 			Assert.True(Group.AddMember(Member));
+			Assert.True(Group.AddMember(Second));
 			Assert.True(Group.AddMember(Second));
 			Assert.True(Group.AddMember(Third.LocalPath));
 			Assert.True(ActiveDirectoryGroup.AddMemberToGroup(Group.Path, Fourth.LocalPath, Seed.Admin, Seed.Password, Seed.Auth));

@@ -11,7 +11,7 @@ namespace SecurityTests
 		[Fact]
 		public void GivesTheForestsUPNSuffixes()
 		{
-			Assert.Equal(new string[] { "example.org", "corp.example.com" }, Network.GetDomainUPNSuffixes("localhost", Seed.Admin, Seed.Password));
+			Assert.Equal(new string[] { "example.com", "example.org", "corp.example.com" }, Network.GetDomainUPNSuffixes("localhost", Seed.Admin, Seed.Password));
 			Assert.Empty(Network.GetDomainUPNSuffixes("localhost", Seed.Admin, "wrong"));
 			Assert.Empty(Network.GetDomainUPNSuffixes("elsewhere", Seed.Admin, Seed.Password));
 		}

@@ -70,6 +70,7 @@ namespace SecurityTests
 			OU.AddChildOU("Job22 Inner");
 			Assert.True(OU.Rename("Job22 Renamed"));
 			Assert.Equal("LDAP://localhost/OU=Job22 Renamed,DC=example,DC=com", OU.Path);
+			Assert.Equal("Job22 Renamed", OU.Name);
 			Assert.True(ActiveDirectoryOU.Exists("Job22 Inner,OU=Job22 Renamed", Seed.Root));
 			Assert.False(OU.Rename("Sales"));
 

@@ -103,6 +103,7 @@ namespace SecurityTests
 			ActiveDirectoryUser User = Seed.NewUser("Job6 User");
 			Assert.True(User.Rename("Job6 Renamed"));
 			Assert.Equal("LDAP://localhost/CN=Job6 Renamed,CN=Users,DC=example,DC=com", User.Path);
+			Assert.Equal("Job6 Renamed", User.Name);
 			Assert.True(User.Rename("cn=Job6 Again"));
 			Assert.Equal("LDAP://localhost/cn=Job6 Again,CN=Users,DC=example,DC=com", User.Path);
 			Assert.False(User.Rename("Administrator"));
@@ -110,6 +111,7 @@ namespace SecurityTests
 			ActiveDirectoryOU OU = Seed.NewOU(Seed.Root, "Job6 OU");
 			User.Move(OU.Path);
 			string Moved = "LDAP://localhost/cn=Job6 Again,OU=Job6 OU,DC=example,DC=com";
+			Assert.Equal(new string[] { Moved, "Job6 Again", "OU=Job6 OU,DC=example,DC=com" }, new string[] { User.Path, User.Name, User.OU });
 			Assert.Equal("Job6 User", new ActiveDirectoryUser(Moved, Seed.Admin, Seed.Password, Seed.Auth).AccountName);
 			ActiveDirectoryObject.Move(Moved, Seed.Users, Seed.Admin, Seed.Password, Seed.Auth);
 			Assert.Empty(OU.GetPathsOfChildren());

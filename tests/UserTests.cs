@@ -29,6 +29,7 @@ namespace SecurityTests
 		public void SetsPasswords()
 		{
 			ActiveDirectoryUser User = Seed.NewUser("Job9 User");
+			Assert.True(User.ChangePasswordAtNextLogon);
 			User.Enabled = true;
 			Assert.True(User.SetPassword("Job9#Pass1"));
 			Assert.False(User.SetPassword("short"));

@@ -286,7 +286,7 @@ namespace ActiveDirectoryLibrary
     }
 
     /// <summary>
-    /// Returns the members of this group
+    /// Returns the members of this group that are groups; GetPathsOfMembers lists every member
     /// </summary>
     public List<ActiveDirectoryGroup> Members
     {
@@ -296,8 +296,10 @@ namespace ActiveDirectoryLibrary
         List<string> Paths = GetPathsOfMembers(this);
         foreach (string Path in Paths)
         {
-          // The same rule applies as in MemberOf: a non-group member throws out of the getter.
-          Members.Add(new ActiveDirectoryGroup("LDAP://" + Server + "/" + Path, _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
+          // Users and other members that are not groups can't be opened as groups, so they are
+          // left out rather than failing the whole list.
+          if (new ActiveDirectoryObject("LDAP://" + Server + "/" + Path, _LogonCredentials).Category == Category.Group)
+            Members.Add(new ActiveDirectoryGroup("LDAP://" + Server + "/" + Path, _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
         }
         return Members;
       }
@@ -361,18 +363,20 @@ namespace ActiveDirectoryLibrary
     {
       try
       {
-        DirectoryEntry ADObject = new DirectoryEntry( GroupPath, LogonUsername, LogonPassword, AuthType);
-        // The member value is written as given: every caller passes the member's LocalPath.
-        ADObject.Properties["member"].Add( MemberLocalPath );
-        ADObject.CommitChanges();
-        return true;
+        using (DirectoryEntry ADObject = new DirectoryEntry( GroupPath, LogonUsername, LogonPassword, AuthType))
+        {
+          // The member value is written as given: every caller passes the member's LocalPath.
+          ADObject.Properties["member"].Add( MemberLocalPath );
+          ADObject.CommitChanges();
+          return true;
+        }
       }
       catch ( System.DirectoryServices.DirectoryServicesCOMException Exc )
       {
-        // This one error code is treated as success, so the call reports true for that case as
-        // well as for a committed change. Any other directory error, and any other exception,
+        // "The object already exists" means the member is already there, so it is treated as
+        // success, as for a committed change. Any other directory error, and any other exception,
         // returns false.
-        return (Exc.ErrorCode == unchecked((int)0x80072035));
+        return (Exc.ErrorCode == unchecked((int)0x80071392));
       }
       catch ( Exception )
       {
@@ -422,12 +426,14 @@ namespace ActiveDirectoryLibrary
     {
       try
       {
-        DirectoryEntry ADObject = new DirectoryEntry( GroupPath, LogonUsername, LogonPassword, AuthType);
-        // Removing a value that is not present is left to the server. The outcome is the same
-        // mapped error code as in add.
-        ADObject.Properties["member"].Remove( UserLocalPath );
-        ADObject.CommitChanges();
-        return true;
+        using (DirectoryEntry ADObject = new DirectoryEntry( GroupPath, LogonUsername, LogonPassword, AuthType))
+        {
+          // Removing a value that is not present is left to the server, whose error for it is
+          // treated as success below.
+          ADObject.Properties["member"].Remove( UserLocalPath );
+          ADObject.CommitChanges();
+          return true;
+        }
       }
       catch ( System.DirectoryServices.DirectoryServicesCOMException Exc )
       {
@@ -470,10 +476,12 @@ namespace ActiveDirectoryLibrary
     {
       try
       {
-        DirectoryEntry ADObject = new DirectoryEntry(GroupPath, LogonUsername, LogonPassword, AuthType);
-        ADObject.Properties["member"].Remove(MemberLocalPath);
-        ADObject.CommitChanges();
-        return true;
+        using (DirectoryEntry ADObject = new DirectoryEntry(GroupPath, LogonUsername, LogonPassword, AuthType))
+        {
+          ADObject.Properties["member"].Remove(MemberLocalPath);
+          ADObject.CommitChanges();
+          return true;
+        }
       }
       catch (System.DirectoryServices.DirectoryServicesCOMException Exc)
       {

@@ -139,11 +139,12 @@ namespace ActiveDirectoryLibrary
 					// and cannot change the filter.
 					s.Filter = "(&(objectClass=organizationalUnit)(ou=" + EscapeFilterValue(OU) + "))";
 					
-					SearchResultCollection results = s.FindAll();
-
-					// A subtree search counts a match at any depth below the root, not only direct
-					// children.
-					return (results.Count > 0);
+					using (SearchResultCollection results = s.FindAll())
+					{
+						// A subtree search counts a match at any depth below the root, not only direct
+						// children.
+						return (results.Count > 0);
+					}
 				}
 			}
 		}
@@ -183,6 +184,7 @@ namespace ActiveDirectoryLibrary
 				foreach (DirectoryEntry d in OU.DirectoryEntry.Children)
 				{
 					children.Add(d.Path.Substring(d.Path.LastIndexOf("/") + 1));
+					d.Dispose();
 				}
 			}
 			catch (Exception) { }
@@ -337,6 +339,7 @@ namespace ActiveDirectoryLibrary
 				// Renaming is done as a move to the same parent with a new RDN.
 				DirectoryEntry.MoveTo(Parent.DirectoryEntry, "OU=" + NewName);
 				DirectoryEntry.CommitChanges();
+				_Name = GetName(Path);
 				return true;
 			}
 			catch (Exception) { return false; }

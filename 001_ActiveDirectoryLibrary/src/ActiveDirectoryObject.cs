@@ -55,8 +55,8 @@ namespace ActiveDirectoryLibrary
 
       // Set the object properties
       _Name = GetName( _DirectoryEntry.Path );
-      // Name and OU are computed once from the path at construction time. The setters change only
-      // these fields, never the directory.
+      // Name and OU are computed from the path here, and again when the object is moved or
+      // renamed. The setters change only these fields, never the directory.
       _OU = GetOU( _DirectoryEntry.Path );
     }
 
@@ -716,6 +716,7 @@ namespace ActiveDirectoryLibrary
 				if ( NewName.ToUpper().IndexOf("CN=") != 0 )
 					NewName = NewName.Insert( 0, "CN=" );
 				DirectoryEntry.Rename( NewName );
+				_Name = GetName( Path );
 				return true;
 			}
 			catch ( Exception )
@@ -772,6 +773,10 @@ namespace ActiveDirectoryLibrary
     public void Move( string DestOU )
     {
       Move( Path, DestOU, LogonCredentials.UserName, LogonCredentials.Password, LogonCredentials.AuthenticationType );
+      // Reopen the object below DestOU, so its entry, name and OU follow it there.
+      _DirectoryEntry = new DirectoryEntry( DestOU, LogonCredentials.UserName, LogonCredentials.Password, LogonCredentials.AuthenticationType ).Children.Find( _DirectoryEntry.Name );
+      _Name = GetName( Path );
+      _OU = GetOU( Path );
     }
 
 

@@ -113,9 +113,9 @@ namespace ActiveDirectoryLibrary
 		{
 			get
 			{
-				// pwdLastSet is usually a large integer rather than an int, so ToInt32 gives -1
-				// for it. This reads true only when the stored value is an int equal to 0.
-				return (GetProperty(DirectoryEntry, "pwdLastSet").ToInt32() == 0);
+				// pwdLastSet is a large integer, so it is read as a long; 0 means the password
+				// must be changed at next logon.
+				return (GetProperty(DirectoryEntry, "pwdLastSet").ToInt64() == 0);
 			}
 		}
 
@@ -184,9 +184,9 @@ namespace ActiveDirectoryLibrary
 			DirectoryEntry deOU = new DirectoryEntry(OU, LogonUsername, LogonPassword, LogonAuthType);
 			DirectoryEntry deA = deOU.Children.Add("CN=" + DisplayName.Trim(), "user");
 
-			// Usernames longer than 20 characters are cut down to 20, the length limit of
-			// sAMAccountName. Shorter names are only trimmed later, in SetUsername.
-			if (Username.Length > 20)
+			// Usernames longer than 20 characters once trimmed are cut down to 20, the length limit
+			// of sAMAccountName. Shorter names are only trimmed later, in SetUsername.
+			if (Username.Trim().Length > 20)
 				Username = Username.Trim().Remove(20);
 
 			// The entry is committed before the account name is set, so a failure in SetUsername
@@ -243,9 +243,10 @@ namespace ActiveDirectoryLibrary
 					s.Filter = "(&(objectCategory=user)(objectClass=person)(sAMAccountName=" + EscapeFilterValue(Username) + "))";
 
 
-					SearchResultCollection results = s.FindAll();
-
-					return (results.Count > 0);
+					using (SearchResultCollection results = s.FindAll())
+					{
+						return (results.Count > 0);
+					}
 				}
 			}
 		}
@@ -385,10 +386,12 @@ namespace ActiveDirectoryLibrary
 		{
 			try
 			{
-				DirectoryEntry de = new DirectoryEntry(GroupPath, LogonUsername, LogonPassword, AuthType);
-				de.Properties["member"].Add(UserLocalPath);
-				de.CommitChanges();
-				return true;
+				using (DirectoryEntry de = new DirectoryEntry(GroupPath, LogonUsername, LogonPassword, AuthType))
+				{
+					de.Properties["member"].Add(UserLocalPath);
+					de.CommitChanges();
+					return true;
+				}
 			}
 			catch (DirectoryServicesCOMException dsce)
 			{
@@ -431,10 +434,12 @@ namespace ActiveDirectoryLibrary
 		{
 			try
 			{
-				DirectoryEntry de = new DirectoryEntry(GroupPath, LogonUsername, LogonPassword, AuthType);
-				de.Properties["member"].Remove(UserLocalPath);
-				de.CommitChanges();
-				return true;
+				using (DirectoryEntry de = new DirectoryEntry(GroupPath, LogonUsername, LogonPassword, AuthType))
+				{
+					de.Properties["member"].Remove(UserLocalPath);
+					de.CommitChanges();
+					return true;
+				}
 			}
 			catch (DirectoryServicesCOMException dsce) 
 			{
@@ -523,9 +528,10 @@ namespace ActiveDirectoryLibrary
 
 			// The hex SID is bound with the <SID=...> syntax, so no search is needed.
 			String directoryPath = string.Format("LDAP://" + LogonServer + "/<SID={0}>", pgSidFilter);
-			DirectoryEntry my_primary_group = new DirectoryEntry(directoryPath, LogonUsername, LogonPassword, LogonAuthType);
-
-			return (string)my_primary_group.Properties["distinguishedName"].Value;
+			using (DirectoryEntry my_primary_group = new DirectoryEntry(directoryPath, LogonUsername, LogonPassword, LogonAuthType))
+			{
+				return (string)my_primary_group.Properties["distinguishedName"].Value;
+			}
 		}
 
 		public string GetPrimaryGroup()

@@ -39,6 +39,8 @@ namespace ActiveDirectoryLibrary
 				DomainNode.Invoke("GetInfoEx", new object[] { new object[] { "canonicalName" }, 0 });
 				string context = DomainNode.InvokeGet("canonicalName").ToString();
 				context = context.Replace("/", "");
+				// The domain's own DNS name is its default UPN suffix, so it comes first.
+				suffixes.Add(context);
 
 				// this should be done automatically, but bugs in .net cause properties to not be
 				// read it seems.

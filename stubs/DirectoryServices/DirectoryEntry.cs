@@ -125,6 +125,7 @@ namespace System.DirectoryServices
 		/// </summary>
 		internal void Stage(Change.Kinds Kind, string Name, List<object> Values)
 		{
+			Values = Values.ConvertAll<object>(delegate(object Value) { return DirectoryStore.Syntax(Name, Value); });
 			Dictionary<string, List<object>> Properties = Cache;
 			List<object> Current;
 			if (!Properties.TryGetValue(Name, out Current))

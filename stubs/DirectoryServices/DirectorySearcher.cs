@@ -102,7 +102,7 @@ namespace System.DirectoryServices
 	/// <summary>
 	/// The entries found by a search
 	/// </summary>
-	public class SearchResultCollection : IEnumerable
+	public class SearchResultCollection : IEnumerable, IDisposable
 	{
 		private List<SearchResult> results;
 
@@ -124,6 +124,13 @@ namespace System.DirectoryServices
 		public IEnumerator GetEnumerator()
 		{
 			return results.GetEnumerator();
+		}
+
+		/// <summary>
+		/// Nothing is held open
+		/// </summary>
+		public void Dispose()
+		{
 		}
 	}
 

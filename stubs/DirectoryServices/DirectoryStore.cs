@@ -485,6 +485,15 @@ namespace System.DirectoryServices
 		}
 
 		/// <summary>
+		/// A written value in its attribute's syntax: an int written to a Large Integer attribute
+		/// is kept as a long
+		/// </summary>
+		public static object Syntax(string Name, object Value)
+		{
+			return Value is int && Typed(Name, "0") is long ? (object)(long)(int)Value : Value;
+		}
+
+		/// <summary>
 		/// The form a written value is kept in: member values become the entries they name (null
 		/// when none has that DN), byte arrays are copied, the rest keep their type.
 		/// </summary>
