@@ -774,7 +774,8 @@ namespace ActiveDirectoryLibrary
     {
       Move( Path, DestOU, LogonCredentials.UserName, LogonCredentials.Password, LogonCredentials.AuthenticationType );
       // Reopen the object below DestOU, so its entry, name and OU follow it there.
-      _DirectoryEntry = new DirectoryEntry( DestOU, LogonCredentials.UserName, LogonCredentials.Password, LogonCredentials.AuthenticationType ).Children.Find( _DirectoryEntry.Name );
+      using ( DirectoryEntry DestDE = new DirectoryEntry( DestOU, LogonCredentials.UserName, LogonCredentials.Password, LogonCredentials.AuthenticationType ) )
+        _DirectoryEntry = DestDE.Children.Find( _DirectoryEntry.Name );
       _Name = GetName( Path );
       _OU = GetOU( Path );
     }
