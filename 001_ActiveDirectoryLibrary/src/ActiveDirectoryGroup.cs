@@ -298,8 +298,9 @@ namespace ActiveDirectoryLibrary
         {
           // Users and other members that are not groups can't be opened as groups, so they are
           // left out rather than failing the whole list.
-          if (new ActiveDirectoryObject("LDAP://" + Server + "/" + Path, _LogonCredentials).Category == Category.Group)
-            Members.Add(new ActiveDirectoryGroup("LDAP://" + Server + "/" + Path, _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
+          string MemberPath = CreateURL(Server, Path);
+          if (new ActiveDirectoryObject(MemberPath, _LogonCredentials).Category == Category.Group)
+            Members.Add(new ActiveDirectoryGroup(MemberPath, _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
         }
         return Members;
       }
