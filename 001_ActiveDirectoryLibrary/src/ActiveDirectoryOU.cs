@@ -74,12 +74,12 @@ namespace ActiveDirectoryLibrary
 			DirectoryEntry deOU = new DirectoryEntry(Parent, LogonUsername, LogonPassword, LogonAuthType);
 			// The name is trimmed so stray spaces do not become part of the RDN. Add only stages
 			// the entry, and nothing reaches the server until CommitChanges.
-			DirectoryEntry deA = deOU.Children.Add("OU=" + Name.Trim(), "organizationalUnit");
+			DirectoryEntry deNewOU = deOU.Children.Add("OU=" + Name.Trim(), "organizationalUnit");
 			// Commit before wrapping, because the constructor reads objectClass and a new entry
 			// has nothing to read until it is stored.
-			deA.CommitChanges();
+			deNewOU.CommitChanges();
 
-			ActiveDirectoryOU ADObject = new ActiveDirectoryOU(deA.Path, LogonUsername, LogonPassword, LogonAuthType);
+			ActiveDirectoryOU ADObject = new ActiveDirectoryOU(deNewOU.Path, LogonUsername, LogonPassword, LogonAuthType);
 
 			return ADObject;
 		}
@@ -120,11 +120,10 @@ namespace ActiveDirectoryLibrary
             int indexOfParentOfOU = OU.ToUpper().IndexOf(",OU=");
             if( indexOfParentOfOU != -1 )
             {
-                string parentOU;
-                parentOU = OU.Substring(indexOfParentOfOU + 1);
+                string parentPath = OU.Substring(indexOfParentOfOU + 1);
                 OU = OU.Substring(0, indexOfParentOfOU);
 
-                 ParentOU = ParentOU.Insert(ParentOU.LastIndexOf('/') + 1, parentOU + ",");
+                 ParentOU = ParentOU.Insert(ParentOU.LastIndexOf('/') + 1, parentPath + ",");
             }
 
 			using (DirectoryEntry searchRoot = new DirectoryEntry(ParentOU, LogonUsername, LogonPassword, LogonAuthType))
@@ -275,16 +274,16 @@ namespace ActiveDirectoryLibrary
 		/// <returns>ADOU of the OU</returns>
 		public ActiveDirectoryOU FindChildOU(string Name)
 		{
-			ActiveDirectoryOU Object = Find(Name);
-			if (Object != null)
+			ActiveDirectoryOU Child = Find(Name);
+			if (Child != null)
 			{
 				// Find only ever returns OU wrappers, so this category check can only turn the
 				// result into null.
-				if ((Object.Category != Category.OU))
-					Object = null;
+				if ((Child.Category != Category.OU))
+					Child = null;
 			}
 
-			return Object;
+			return Child;
 		}
 
 		/// <summary>

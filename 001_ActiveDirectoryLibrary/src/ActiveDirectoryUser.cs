@@ -182,7 +182,7 @@ namespace ActiveDirectoryLibrary
 			string LogonUsername, string LogonPassword, AuthenticationTypes LogonAuthType)
 		{
 			DirectoryEntry deOU = new DirectoryEntry(OU, LogonUsername, LogonPassword, LogonAuthType);
-			DirectoryEntry deA = deOU.Children.Add("CN=" + DisplayName.Trim(), "user");
+			DirectoryEntry deUser = deOU.Children.Add("CN=" + DisplayName.Trim(), "user");
 
 			// Usernames longer than 20 characters once trimmed are cut down to 20, the length limit
 			// of sAMAccountName. Shorter names are only trimmed later, in SetUsername.
@@ -191,9 +191,9 @@ namespace ActiveDirectoryLibrary
 
 			// The entry is committed before the account name is set, so a failure in SetUsername
 			// leaves the user in place without that name.
-			deA.CommitChanges();
+			deUser.CommitChanges();
 
-			ActiveDirectoryUser ADUser = new ActiveDirectoryUser(deA.Path, LogonUsername,
+			ActiveDirectoryUser ADUser = new ActiveDirectoryUser(deUser.Path, LogonUsername,
 				LogonPassword, LogonAuthType);
 
 			ADUser.SetUsername(Username);
@@ -279,17 +279,17 @@ namespace ActiveDirectoryLibrary
 		{
 			// This right is tied to the change-password extended right, not to the Everyone group.
 			// It is checked for both Everyone and SELF.
-			Guid EveryoneGuid = new Guid("{AB721A53-1E2F-11D0-9819-00AA0040529B}"); // GUID of change password right for Everyone
+			Guid ChangePasswordGuid = new Guid("{AB721A53-1E2F-11D0-9819-00AA0040529B}"); // GUID of the change password extended right
 			ActiveDirectorySecurity security = user.ObjectSecurity;
 			SecurityIdentifier everyone = new SecurityIdentifier(
 				WellKnownSidType.WorldSid, null);
 			SecurityIdentifier self = new SecurityIdentifier(
 				WellKnownSidType.SelfSid, null);
 
-			ActiveDirectoryAccessRule AllowEveryone = new ActiveDirectoryAccessRule(everyone, ActiveDirectoryRights.ExtendedRight, AccessControlType.Allow, EveryoneGuid);
-			ActiveDirectoryAccessRule DenyEveryone = new ActiveDirectoryAccessRule(everyone, ActiveDirectoryRights.ExtendedRight, AccessControlType.Deny, EveryoneGuid);
-			ActiveDirectoryAccessRule AllowSelf = new ActiveDirectoryAccessRule(self, ActiveDirectoryRights.ExtendedRight, AccessControlType.Allow, EveryoneGuid);
-			ActiveDirectoryAccessRule DenySelf = new ActiveDirectoryAccessRule(self, ActiveDirectoryRights.ExtendedRight, AccessControlType.Deny, EveryoneGuid);
+			ActiveDirectoryAccessRule AllowEveryone = new ActiveDirectoryAccessRule(everyone, ActiveDirectoryRights.ExtendedRight, AccessControlType.Allow, ChangePasswordGuid);
+			ActiveDirectoryAccessRule DenyEveryone = new ActiveDirectoryAccessRule(everyone, ActiveDirectoryRights.ExtendedRight, AccessControlType.Deny, ChangePasswordGuid);
+			ActiveDirectoryAccessRule AllowSelf = new ActiveDirectoryAccessRule(self, ActiveDirectoryRights.ExtendedRight, AccessControlType.Allow, ChangePasswordGuid);
+			ActiveDirectoryAccessRule DenySelf = new ActiveDirectoryAccessRule(self, ActiveDirectoryRights.ExtendedRight, AccessControlType.Deny, ChangePasswordGuid);
 
 			// The opposite rule is removed before the new one is added for each identity. A deny
 			// entry takes precedence, so a leftover deny would override a new allow.
@@ -314,7 +314,7 @@ namespace ActiveDirectoryLibrary
 		/// <returns></returns>
 		public static bool CanChangePassword(DirectoryEntry user)
 		{
-			Guid EveryoneGuid = new Guid("{AB721A53-1E2F-11D0-9819-00AA0040529B}"); // GUID of change password right for Everyone
+			Guid ChangePasswordGuid = new Guid("{AB721A53-1E2F-11D0-9819-00AA0040529B}"); // GUID of the change password extended right
 			SecurityIdentifier
 				everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null),
 				self = new SecurityIdentifier(WellKnownSidType.SelfSid, null);
@@ -328,13 +328,13 @@ namespace ActiveDirectoryLibrary
 				// Any non-allow rule on this right for SELF or Everyone, inherited ones included,
 				// makes the result false. With no matching rule the result is true.
 				if (rule.IdentityReference == self &&
-					rule.ObjectType == EveryoneGuid)
+					rule.ObjectType == ChangePasswordGuid)
 				{
 					if (rule.AccessControlType != AccessControlType.Allow)
 						allow = false;
 				}
 				else if (rule.IdentityReference == everyone &&
-				 rule.ObjectType == EveryoneGuid)
+				 rule.ObjectType == ChangePasswordGuid)
 				{
 					if (rule.AccessControlType != AccessControlType.Allow)
 						allow = false;
