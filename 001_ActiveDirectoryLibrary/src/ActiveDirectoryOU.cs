@@ -79,9 +79,7 @@ namespace ActiveDirectoryLibrary
 			// has nothing to read until it is stored.
 			deNewOU.CommitChanges();
 
-			ActiveDirectoryOU ADObject = new ActiveDirectoryOU(deNewOU.Path, LogonUsername, LogonPassword, LogonAuthType);
-
-			return ADObject;
+			return new ActiveDirectoryOU(deNewOU.Path, LogonUsername, LogonPassword, LogonAuthType);
 		}
 
 		/// <summary>

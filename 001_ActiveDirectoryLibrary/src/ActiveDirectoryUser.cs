@@ -566,11 +566,9 @@ namespace ActiveDirectoryLibrary
 		{
 			try
 			{
-				string UserPath = User.LocalPath;
-				string OU = User.OU;
 				// The user is removed through its parent container, which is bound with the user's
 				// own server and credentials.
-				DirectoryEntry de = new DirectoryEntry("LDAP://" + User.Server + "/" + OU,
+				DirectoryEntry de = new DirectoryEntry("LDAP://" + User.Server + "/" + User.OU,
 					User.LogonCredentials.UserName, User.LogonCredentials.Password, User.LogonCredentials.AuthenticationType);
 				de.Children.Remove(User.DirectoryEntry);
 				de.CommitChanges();

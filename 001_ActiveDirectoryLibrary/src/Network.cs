@@ -31,7 +31,6 @@ namespace ActiveDirectoryLibrary
 				string namingContext = RootNode.Properties["defaultNamingContext"].Value.ToString();
 				string configContext = RootNode.Properties["configurationNamingContext"].Value.ToString();
 				DirectoryEntry DomainNode = new DirectoryEntry("LDAP://" + server + "/" + namingContext, username, password);
-				string domainName = DomainNode.Properties["name"].Value.ToString();
 
 				DirectoryEntry partitionsNode = new DirectoryEntry("LDAP://" + server + "/CN=Partitions," + configContext, username, password);
 				// canonicalName is a constructed attribute, so it has to be requested explicitly
@@ -54,7 +53,7 @@ namespace ActiveDirectoryLibrary
 				else if (Suffixes is object[])
 				{
 					string[] SuffArr = new string[((object[])Suffixes).Length];
-					Array.Copy((Array)((object[])Suffixes), SuffArr, SuffArr.Length);
+					Array.Copy((object[])Suffixes, SuffArr, SuffArr.Length);
 					suffixes.AddRange(SuffArr);
 				}
 			}
