@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using ActiveDirectoryLibrary;
-using System.Drawing.Imaging;
 using System.ComponentModel;
-using System.Runtime.InteropServices.ComTypes;
 
 namespace ActiveDirectoryUILibrary
 {

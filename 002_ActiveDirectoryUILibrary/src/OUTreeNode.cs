@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using ActiveDirectoryLibrary;
-using System.Drawing.Imaging;
 
 namespace ActiveDirectoryUILibrary
 {
