@@ -279,7 +279,7 @@ namespace ActiveDirectoryLibrary
           // memberOf holds bare DNs, so the server of this group is put in front to make paths
           // that can be bound. Every path is opened as a group with this object's credentials.
           // A member that is not a group makes the constructor throw, and that aborts the whole list.
-          MemberOf.Add(new ActiveDirectoryGroup("LDAP://" + Server + "/" + Path, _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
+          MemberOf.Add(new ActiveDirectoryGroup(CreateURL(Server, Path), _LogonCredentials.UserName, _LogonCredentials.Password, _LogonCredentials.AuthenticationType));
         }
         return MemberOf;
       }
